@@ -349,10 +349,10 @@ public class GameMaster : MonoBehaviour
         good.SetActive(false);
         bad.SetActive(false);
 
-        // The verdict depends only on how bakedDonuts compares with bakedEnemies. Each text comes
-        // from an integer Random.Range over the array length, which never selects past the last
-        // entry.
-        if (bakedDonuts > bakedEnemies)
+        // The verdict depends on how bakedDonuts compares with bakedEnemies, and a win on the new
+        // high score. Each text comes from an integer Random.Range over the array length, which
+        // never selects past the last entry.
+        if (bakedDonuts > bakedEnemies && newScore)
         {
             super.SetActive(true);
             string[] sentences = {
@@ -746,11 +746,11 @@ public class GameMaster : MonoBehaviour
 
         if (ingredientName != null)
         {
-            // Every prefab whose tag contains the name spawns at the same point. A name that
-            // matches no tag spawns nothing.
+            // Every prefab named so, ignoring case, spawns at the same point. A name that
+            // matches no prefab spawns nothing.
             foreach (Transform ingredient in Ingredients)
             {
-                if (ingredient.tag.Contains(ingredientName))
+                if (ingredient.name.Equals(ingredientName, StringComparison.OrdinalIgnoreCase))
                 {
                     Instantiate(ingredient, spawnpoint.position, Quaternion.identity);
                     spawnedIngredients++;

@@ -170,6 +170,9 @@ public class Player : MonoBehaviour
 	{
 		var weapon = itemTransform.GetComponent<Weapon> ();
 		var spatula = itemTransform.GetComponent<Spatula> ();
+		var spear = itemTransform.GetComponent<Spear> ();
+		if (spear)
+			spear.inArm = true;
 		playerStats.Armed = true;
 		playerStats.WeaponName = itemTransform.name;
 		if (weapon)
@@ -209,6 +212,9 @@ public class Player : MonoBehaviour
 		playerStats.Armed = false;
 		var weap = weapon.GetComponent<Weapon> ();
 		var spatula = weapon.GetComponent<Spatula> ();
+		var spear = weapon.GetComponent<Spear> ();
+		if (spear)
+			spear.inArm = false;
 		if (weap)
 			weap.inArmOf (false, gameObject);
 		if (spatula)
