@@ -260,8 +260,8 @@ public static class Scene
 		w.hitPrefab = bulletHitPrefab;
 		w.shotSound = Clip ("shot");
 		foreach (var (name, tag, x) in new [] { ("GlassBottle", "Glass", 12f), ("WoodBox", "Wood", 12.8f) }) {
-			GameObject bottle = Obj (name, null, x, 0.4f, tag);
-			Body (bottle, 0.3f, 0.8f);
+			GameObject bottle = Obj (name, null, x, 0.8f, tag);
+			Body (bottle, 0.3f, 1.6f);
 			bottle.AddComponent<Destructable> ();
 		}
 		GameObject cart = Obj ("Cart", null, -8, 0.3f);
@@ -271,6 +271,9 @@ public static class Scene
 		cart.AddComponent<Pocket> ();
 		cart.AddComponent<Cart> ().cartSound = Clip ("rumble");
 		Obj ("Wheel", null, 20, 5).AddComponent<CircleEdgeCollider> ();
+		GameObject title = Obj ("Title");
+		title.AddComponent<GUIText> ();
+		title.AddComponent<fadingText> ();
 
 		if (touch) {
 			Obj ("CNJoystickLeft").AddComponent<CNJoystick> ();
@@ -293,7 +296,7 @@ public static class Scene
 		Obj ("Pocket", c.transform, -0.3f, 0.2f).AddComponent<Rigidbody2D> ().isKinematic = true;
 		GameObject arm = Obj ("Arm", c.transform, 0.2f, 0.1f);
 		arm.AddComponent<AudioSource> ();
-		Obj ("AttackPoint", arm.transform, 0.8f, 0);
+		Obj ("AttackPoint", arm.transform, 1.2f, 0);
 		Obj ("ArmSprite", arm.transform);
 		c.AddComponent<Pocket> ();
 		if (tag == "Player") {
