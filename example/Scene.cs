@@ -30,6 +30,7 @@ public static class Scene
 			if (i != 8)
 				Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("Debris"), i);
 		}
+
 		Host.SceneBuilder = () => Build (touch);
 		Host.LoadScene ();
 	}
@@ -195,8 +196,9 @@ public static class Scene
 
 		BuildGui ();
 
-		// The map: ground from x -45 to 45, the player in the middle, his bakery to the left and
-		// the Paczkis' to the right.
+		// The map: ground from x -45 to 45, the player in the middle, his bakery and the cart to the
+		// left; the Paczkis' bakery, the enemies' spawn point, then the gun, the bottles and the
+		// building to the right.
 		Box (Obj ("Ground", null, 0, -0.5f, "Untagged", 8), 90, 1);
 		Box (Obj ("WallLeft", null, -45.5f, 5, "Untagged", 8), 1, 12);
 		Box (Obj ("WallRight", null, 45.5f, 5, "Untagged", 8), 1, 12);
@@ -212,26 +214,27 @@ public static class Scene
 		Bakery ("DonutsBakery", -12);
 		Bakery ("PaczkisBakery", 14);
 
-		GameObject building = Obj ("Building", null, -30, 3, "Untagged", 14);
+		GameObject building = Obj ("Building", null, 34, 3, "Untagged", 14);
 		Box (building, 8, 6, true);
 		GameObject cover = Obj ("BuildingCover", building.transform);
 		cover.transform.localPosition = new Vector3 (0, 0, -3);
 		cover.AddComponent<SpriteRenderer> ();
 		Obj ("Windows", building.transform, 0, 1, "Untagged", 15).AddComponent<SpriteRenderer> ();
-		GameObject flat = Obj ("Flat", null, -31, 1.5f);
+		GameObject flat = Obj ("Flat", null, 35, 1.5f);
 		Box (flat, 4, 3, true);
 		flat.AddComponent<AudioSource> ();
 		flat.AddComponent<FlatSystem> ().switchSound = Clip ("switch");
 		Obj ("Fog", flat.transform);
 		Obj ("LampLight", Obj ("Lamp", Obj ("Lamp", flat.transform, 0, 1).transform).transform).AddComponent<Light> ();
 		Obj ("Windows", flat.transform).SetActive (false);
-		GameObject door = Obj ("Door", null, -25, 1);
+		GameObject door = Obj ("Door", null, 29, 1);
 		Box (door, 3, 2, true);
 		door.AddComponent<AudioSource> ();
 		DoorSystem doorSystem = door.AddComponent<DoorSystem> ();
 		doorSystem.openSound = Clips ("open");
 		doorSystem.closeSound = Clips ("close");
 		doorSystem.front = false;
+		doorSystem.left = false;
 		GameObject doorSprite = Obj ("door", door.transform);
 		doorSprite.transform.localScale = new Vector3 (0.15f, 1, 1);
 		doorSprite.AddComponent<SpriteRenderer> ();
@@ -251,7 +254,7 @@ public static class Scene
 		Body (spear, 1.2f, 0.1f);
 		spear.AddComponent<AudioSource> ();
 		spear.AddComponent<Spear> ().throwSound = Clip ("throw");
-		GameObject gun = Obj ("Gun", null, 8, 0.15f, "Weapon");
+		GameObject gun = Obj ("Gun", null, 21, 0.15f, "Weapon");
 		Body (gun, 0.6f, 0.3f);
 		gun.AddComponent<AudioSource> ();
 		Obj ("AttackPoint", gun.transform, 8, 0);
@@ -259,7 +262,7 @@ public static class Scene
 		w.whatToHit = Enemy | Default;
 		w.hitPrefab = bulletHitPrefab;
 		w.shotSound = Clip ("shot");
-		foreach (var (name, tag, x) in new [] { ("GlassBottle", "Glass", 12f), ("WoodBox", "Wood", 12.8f) }) {
+		foreach (var (name, tag, x) in new [] { ("GlassBottle", "Glass", 25f), ("WoodBox", "Wood", 25.8f) }) {
 			GameObject bottle = Obj (name, null, x, 0.8f, tag);
 			Body (bottle, 0.3f, 1.6f);
 			bottle.AddComponent<Destructable> ();
@@ -288,15 +291,16 @@ public static class Scene
 	static GameObject Character (string name, string tag, int layer, int whatToHit, float speed)
 	{
 		GameObject c = Obj (name, null, 0, 0, tag, layer);
-		Rigidbody2D rb = Body (c, 0.8f, 1.2f);
-		rb.fixedAngle = true;
+		c.AddComponent<CircleCollider2D> ();
+		c.AddComponent<SpriteRenderer> ();
+		c.AddComponent<Rigidbody2D> ().fixedAngle = true;
 		c.AddComponent<AudioSource> ();
-		Obj ("GroundCheck", c.transform, 0, -0.6f);
+		Obj ("GroundCheck", c.transform, 0, -0.5f);
 		Obj ("JumpPoint", c.transform, 0.5f, 0);
 		Obj ("Pocket", c.transform, -0.3f, 0.2f).AddComponent<Rigidbody2D> ().isKinematic = true;
 		GameObject arm = Obj ("Arm", c.transform, 0.2f, 0.1f);
 		arm.AddComponent<AudioSource> ();
-		Obj ("AttackPoint", arm.transform, 1.2f, 0);
+		Obj ("AttackPoint", arm.transform, 0.8f, 0);
 		Obj ("ArmSprite", arm.transform);
 		c.AddComponent<Pocket> ();
 		if (tag == "Player") {

@@ -10,7 +10,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 	public float jumpForce = 400f;
 	public LayerMask whatIsGround;
 
-	const float groundedRadius = .2f;
+	const float groundedRadius = .1f;
 	Transform groundCheck;
 	Rigidbody2D rb;
 	bool facingRight = true;

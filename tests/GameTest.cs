@@ -77,9 +77,18 @@ public abstract class GameTest : IDisposable
 	protected static Enemy SpawnEnemy (float x)
 	{
 		GameMaster.instance.maxEnemiesOnMap = Count ("Enemy") + 1;
-		GameMaster.instance.SpawnEnemy (Point (x, 0.6f));
+		GameMaster.instance.SpawnEnemy (Point (x, 0.5f));
 		GameMaster.instance.maxEnemiesOnMap = 0;
 		return GameObject.FindGameObjectsWithTag ("Enemy").Last ().GetComponent<Enemy> ();
+	}
+
+	/// <summary>Holds Fire1 with the mouse on the enemy's side of the player until it dies or the time is up.</summary>
+	protected static void Fight (Enemy enemy, float seconds)
+	{
+		Cmd ("hold Fire1");
+		for (float t = 0; t < seconds && enemy && !enemy.enemyStats.Killed && PlayerObject; t += 0.1f)
+			Cmd (enemy.transform.position.x > PlayerObject.transform.position.x ? "mouse 700 300" : "mouse 100 300", "wait 0.1");
+		Cmd ("release Fire1");
 	}
 
 	/// <summary>Walks the player (Horizontal -1 or 1) for the given seconds.</summary>

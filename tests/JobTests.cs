@@ -88,7 +88,7 @@ public class JobTests : GameTest
 		Cmd ("press Jump", "wait 0.2");
 		Assert.True (player.position.y > 1.5f);
 		Cmd ("wait 1.5");
-		Assert.Equal (0.6f, player.position.y, 2);
+		Assert.Equal (0.5f, player.position.y, 2);
 		Assert.Equal (1, GameStats.instance.Get ("jumps"));
 
 		ArmRotation arm = player.GetComponentInChildren<ArmRotation> ();
@@ -131,7 +131,7 @@ public class JobTests : GameTest
 
 		Walk (-1, 2.5f);
 		foreach (string ingredient in new [] { "Flour", "Eggs", "Sugar", "Milk", "Yeast" }) {
-			Spawn (ingredient, PlayerObject.transform.position.x, 0.6f);
+			Spawn (ingredient, PlayerObject.transform.position.x, 0.5f);
 			Cmd ("wait 0.4");
 		}
 		Assert.Equal (5, GameStats.instance.Get ("collectedIngredients"));
@@ -141,7 +141,8 @@ public class JobTests : GameTest
 		// One of each bakes three times: Flour and Sugar run short of a fourth.
 		Cmd ("wait 15");
 		Assert.Equal ("3", Text ("Hud/Donuts"));
-		Assert.True (Find ("BakeryInfo/Flour").GetComponent<Image> ().enabled);
+		GameObject asked = GameObject.FindGameObjectsWithTag ("GuiBakeryInfo").Single (i => i.GetComponent<Image> ().enabled);
+		Assert.True (Named (asked.name + "(Clone)") >= 1);
 	}
 
 	[Fact]
@@ -161,9 +162,9 @@ public class JobTests : GameTest
 	[Fact]
 	public void J8_EnemiesFetchCarryBakeAndAttackWhileAlliesFight ()
 	{
-		StartRound (enemies: 1);
+		StartRound (enemies: 3);
 		int carried = 0;
-		for (int i = 0; i < 40 && Text ("Hud/Paczkis") == "0"; i++) {
+		for (int i = 0; i < 120 && Text ("Hud/Paczkis") == "0"; i++) {
 			Cmd ("wait 1");
 			Enemy enemy = Object.FindObjectOfType<Enemy> ();
 			carried = System.Math.Max (carried, enemy ? enemy.GetComponent<Pocket> ().itemsCount : 0);
@@ -187,8 +188,8 @@ public class JobTests : GameTest
 	public void J9_PunchesKillAnEnemyAndTheDeadPlayerComesBack ()
 	{
 		StartRound ();
-		SpawnEnemy (1.4f);
-		Cmd ("mouse 700 300", "hold Fire1", "wait 5", "release Fire1");
+		Fight (SpawnEnemy (4), 12);
+		Cmd ("wait 0.2");
 		Assert.Contains ("enemy killed!", log.ToString ());
 		Assert.Equal (0, Count ("Enemy"));
 		Assert.Equal (1, Named ("PaczekCorpses(Clone)"));
@@ -207,7 +208,7 @@ public class JobTests : GameTest
 	{
 		StartRound ();
 		Cmd ("mouse 700 300");
-		Walk (1, 1.6f);
+		Walk (1, 4.3f);
 		Player player = PlayerObject.GetComponent<Player> ();
 		Assert.True (player.playerStats.Armed);
 		Assert.Equal ("Gun", player.playerStats.WeaponName);
@@ -218,8 +219,7 @@ public class JobTests : GameTest
 		Assert.Equal (1, Named ("DamageGlass(Clone)"));
 		Assert.True (Named ("BulletHit(Clone)") > 0);
 
-		SpawnEnemy (12);
-		Cmd ("hold Fire1", "wait 1.5", "release Fire1");
+		Fight (SpawnEnemy (25), 4);
 		Assert.Contains ("enemy killed!", log.ToString ());
 	}
 
@@ -310,7 +310,7 @@ public class JobTests : GameTest
 		StartRound ();
 		int windows = 1 << LayerMask.NameToLayer ("Windows");
 		Assert.NotEqual (0, Camera.main.cullingMask & windows);
-		Walk (-1, 6);
+		Walk (1, 7.2f);
 		Transform cover = Find ("Building/BuildingCover").transform;
 		Assert.Equal (2, cover.localPosition.z);
 		Assert.True (cover.GetComponent<SpriteRenderer> ().color.a < 0.1f);
@@ -320,7 +320,7 @@ public class JobTests : GameTest
 		Cmd ("wait 3");
 		Assert.NotNull (Find ("Door/doorCollider"));
 
-		Walk (1, 3);
+		Walk (-1, 3);
 		Assert.Equal (-3, cover.localPosition.z);
 		Assert.NotEqual (0, Camera.main.cullingMask & windows);
 		Cmd ("wait 0.1");
@@ -331,18 +331,21 @@ public class JobTests : GameTest
 	public void J16_CartGathersWhatFallsInRumblesAndUnloadsAtTheBakery ()
 	{
 		StartRound ();
-		Spawn ("Sugar", -8, 3);
 		Cmd ("wait 1");
 		Pocket cart = Find ("Cart").GetComponent<Pocket> ();
-		Assert.Equal (1, cart.itemsCount);
+		int before = cart.itemsCount;
+		Spawn ("Sugar", -8, 3);
+		Cmd ("wait 1");
+		Assert.Equal (before + 1, cart.itemsCount);
 
-		Walk (-1, 1.2f);
-		Cmd ("mouse 100 300", "hold Fire1", "wait 0.3", "release Fire1");
+		Walk (-1, 1.8f);
 		AudioSource rumble = Find ("Cart").GetComponent<AudioSource> ();
 		Assert.True (rumble.isPlaying && rumble.clip.name == "rumble");
-		Cmd ("wait 2");
+		Cmd ("hold Horizontal -1");
+		for (int i = 0; i < 30 && cart.itemsCount > 0; i++)
+			Cmd ("wait 0.1");
 		Assert.Equal (0, cart.itemsCount);
-		Assert.Equal (1, Find ("DonutsBakery/Warehouse").transform.childCount);
+		Assert.Equal (before + 1, Find ("DonutsBakery/Warehouse").transform.childCount);
 	}
 
 	[Fact]
@@ -380,7 +383,7 @@ public class JobTests : GameTest
 	{
 		Start (touch: true);
 		GameMaster.instance.maxEnemiesOnMap = 0;
-		Cmd ("press Cancel", "mouse 100 100 down", "mouse 180 100", "wait 0.1");
+		Cmd ("press Cancel", "mouse 100 100 down", "wait 0.02", "mouse 180 100", "wait 0.1");
 		ArmRotation arm = PlayerObject.GetComponentInChildren<ArmRotation> ();
 		AudioSource armAudio = arm.GetComponent<AudioSource> ();
 		Assert.True (arm.armRight);

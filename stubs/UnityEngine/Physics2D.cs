@@ -229,7 +229,49 @@ namespace UnityEngine
 				Move (rb, all.Where (c => c.body == rb && !c.isTrigger).ToList (), ground, dt);
 			foreach (Collider2D c in all)
 				c.body = c.attachedRigidbody;
+			Separate (all.Where (c => !c.isTrigger && c.body != null && !c.body.isKinematic).ToList ());
 			Contacts (all);
+		}
+
+		/// <summary>
+		/// Pushes overlapping dynamic bodies apart, the lighter one further: two circles along the line
+		/// between their centres (so one slides off the other), other shapes along the shorter overlap.
+		/// </summary>
+		static void Separate (List<Collider2D> dynamic)
+		{
+			for (int i = 0; i < dynamic.Count; i++)
+				for (int j = i + 1; j < dynamic.Count; j++) {
+					Collider2D a = dynamic [i], b = dynamic [j];
+					if (a.body == b.body || !Collide (a, b))
+						continue;
+					a.Bounds (out Vector2 amin, out Vector2 amax);
+					b.Bounds (out Vector2 bmin, out Vector2 bmax);
+					var overlap = new Vector2 (Math.Min (amax.x, bmax.x) - Math.Max (amin.x, bmin.x), Math.Min (amax.y, bmax.y) - Math.Max (amin.y, bmin.y));
+					if (overlap.x <= 0 || overlap.y <= 0)
+						continue;
+					Vector2 normal, apart = (amin + amax - bmin - bmax) / 2;
+					float depth;
+					if (a is CircleCollider2D && b is CircleCollider2D) {
+						depth = (amax.x - amin.x + bmax.x - bmin.x) / 2 - apart.magnitude;
+						normal = apart.sqrMagnitude > 1e-8f ? apart.normalized : Vector2.right;
+					} else {
+						int axis = overlap.x < overlap.y ? 0 : 1;
+						depth = overlap [axis];
+						normal = new Vector2 ();
+						normal [axis] = apart [axis] < 0 ? -1 : 1;
+					}
+					if (depth <= 0)
+						continue;
+					float ma = Mathf.Max (a.body.mass, 0.0001f), mb = Mathf.Max (b.body.mass, 0.0001f);
+					a.body.transform.position += (Vector3)(normal * depth * (mb / (ma + mb)));
+					b.body.transform.position -= (Vector3)(normal * depth * (ma / (ma + mb)));
+					Vector2 va = a.body.velocity, vb = b.body.velocity;
+					float closing = Vector3.Dot (va - vb, normal);
+					if (closing < 0) {
+						a.body.velocity = va - normal * closing * (mb / (ma + mb));
+						b.body.velocity = vb + normal * closing * (ma / (ma + mb));
+					}
+				}
 		}
 
 		static void Move (Rigidbody2D rb, List<Collider2D> own, List<Collider2D> ground, float dt)
@@ -251,28 +293,31 @@ namespace UnityEngine
 				foreach (Collider2D c in own)
 					foreach (Collider2D g in ground)
 						if (Collide (c, g) && Overlap (c, g, -0.001f))
-							PushOut (rb, c, g, axis, v, dt);
+							PushOut (rb, c, g, dt);
 			}
 		}
 
-		static void PushOut (Rigidbody2D rb, Collider2D c, Collider2D g, int axis, float v, float dt)
+		/// <summary>Moves the body out along the shallower overlap: off a wall's side or onto a floor.</summary>
+		static void PushOut (Rigidbody2D rb, Collider2D c, Collider2D g, float dt)
 		{
-			if (axis == 0 && v == 0)
-				return;
 			c.Bounds (out Vector2 cmin, out Vector2 cmax);
 			g.Bounds (out Vector2 gmin, out Vector2 gmax);
+			float ox = Math.Min (cmax.x, gmax.x) - Math.Max (cmin.x, gmin.x), oy = Math.Min (cmax.y, gmax.y) - Math.Max (cmin.y, gmin.y);
 			Vector3 p = rb.transform.position;
-			if (axis == 0) {
-				p.x += v > 0 ? gmin.x - cmax.x : gmax.x - cmin.x;
-				rb.velocity = new Vector2 (0, rb.velocity.y);
+			Vector2 v = rb.velocity;
+			if (ox < oy) {
+				p.x += cmin.x + cmax.x < gmin.x + gmax.x ? -ox : ox;
+				v.x = 0;
+			} else if (cmin.y + cmax.y > gmin.y + gmax.y) {
+				p.y += oy;
+				v.x = Mathf.Sign (v.x) * Mathf.Max (0, Mathf.Abs (v.x) - Friction * -gravity.y * dt);
+				v.y = Mathf.Max (v.y, 0);
 			} else {
-				p.y += v <= 0 ? gmax.y - cmin.y : gmin.y - cmax.y;
-				float vx = rb.velocity.x;
-				if (v <= 0)
-					vx = Mathf.Sign (vx) * Mathf.Max (0, Mathf.Abs (vx) - Friction * -gravity.y * dt);
-				rb.velocity = new Vector2 (vx, 0);
+				p.y -= oy;
+				v.y = Mathf.Min (v.y, 0);
 			}
 			rb.transform.position = p;
+			rb.velocity = v;
 		}
 
 		static void Contacts (List<Collider2D> all)
