@@ -73,13 +73,15 @@ public abstract class GameTest : IDisposable
 		GameMaster.instance.SpawnIngredient (Point (x, y), ingredient);
 	}
 
-	/// <summary>Spawns one enemy beside the ones on the map, then keeps further ones away again.</summary>
-	protected static Enemy SpawnEnemy (float x)
+	/// <summary>Spawns one enemy beside the ones on the map, then keeps further ones away again. A still one does not move.</summary>
+	protected static Enemy SpawnEnemy (float x, bool still = false)
 	{
 		GameMaster.instance.maxEnemiesOnMap = Count ("Enemy") + 1;
 		GameMaster.instance.SpawnEnemy (Point (x, 0.5f));
 		GameMaster.instance.maxEnemiesOnMap = 0;
-		return GameObject.FindGameObjectsWithTag ("Enemy").Last ().GetComponent<Enemy> ();
+		Enemy enemy = GameObject.FindGameObjectsWithTag ("Enemy").Last ().GetComponent<Enemy> ();
+		enemy.GetComponent<EnemyAI> ().stopMoving = still;
+		return enemy;
 	}
 
 	/// <summary>Holds Fire1 with the mouse on the enemy's side of the player until it dies or the time is up.</summary>

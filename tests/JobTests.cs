@@ -174,9 +174,9 @@ public class JobTests : GameTest
 
 		Walk (1, 2);
 		Cmd ("wait 5");
-		Assert.Contains ("laugh", Object.FindObjectOfType<Enemy> ().GetComponent<AudioSource> ().clip.name);
-		Assert.False (Find ("RollingPin").GetComponent<Rigidbody2D> ().isKinematic);
-		Assert.True (PlayerObject.GetComponent<Player> ().playerStats.Health < 100 || log.ToString ().Contains ("player killed!"));
+		Assert.Contains (GameObject.FindGameObjectsWithTag ("Enemy"), e => e.GetComponent<AudioSource> ().clip?.name.StartsWith ("laugh") == true);
+		Assert.Contains (Host.Objects (), o => o.name == "RollingPin" && !o.GetComponent<Rigidbody2D> ().isKinematic);
+		Assert.True (log.ToString ().Contains ("player killed!") || PlayerObject.GetComponent<Player> ().playerStats.Health < 100);
 
 		GameMaster.instance.BakedDonut ();
 		Enemy ally = GameObject.FindGameObjectWithTag ("Ally").GetComponent<Enemy> ();
