@@ -85,8 +85,9 @@ public static class Scene
 			Body (i, 0.4f, 0.4f);
 			return Prefab (i);
 		}).ToArray ();
+		// Clocks float where they appear, to be jumped for.
 		GameObject clock = Obj ("Clock", null, 0, 0, "Clock");
-		Body (clock, 0.4f, 0.4f);
+		Body (clock, 0.4f, 0.4f, true);
 
 		GameObject bulletHole = Obj ("BulletHole");
 		bulletHole.AddComponent<SpriteRenderer> ();
@@ -208,7 +209,7 @@ public static class Scene
 		Obj ("IngredientSpawnPoint", null, 6, 1, "IngredientSpawnPoint");
 		Obj ("IngredientSpawnPoint", null, -8, 3, "IngredientSpawnPoint");
 		Obj ("AlliesSpawnPoint", null, -15, 1, "AlliesSpawnPoint");
-		Obj ("ClocksSpawnPoint", null, 2, 1, "ClocksSpawnPoint");
+		Obj ("ClocksSpawnPoint", null, 2, 2, "ClocksSpawnPoint");
 		Obj ("UpgradesSpawnPoint", null, -2, 1, "UpgradesSpawnPoint");
 
 		Bakery ("DonutsBakery", -12);

@@ -48,11 +48,11 @@ public class JobTests : GameTest
 		Cmd ("wait 29");
 		Assert.Equal (1, Count ("Clock"));
 		Assert.Equal (-3.25f, Find ("SunriseBackground").transform.position.y, 2);
-		Walk (1, 0.5f);
-		Cmd ("wait 0.8");
+		Walk (1, 0.4f);
+		Cmd ("press Jump", "wait 1.5");
 		Assert.Equal (0, Count ("Clock"));
 		Assert.Equal (1, GameStats.instance.Get ("collectedClocks"));
-		Assert.Equal ("3:54 till morning", Text ("Hud/ShowTime"));
+		Assert.Equal ("3:53 till morning", Text ("Hud/ShowTime"));
 		Assert.True (Find ("SnapMessage(Clone)").transform.position.y > 2);
 	}
 
