@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static Vector2 one { get { return new Vector2 (1, 1); } }
 		public static Vector2 right { get { return new Vector2 (1, 0); } }
 		public static Vector2 left { get { return new Vector2 (-1, 0); } }
-		public static Vector2 up { get { return new Vector2 (0, 1); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt (sqrMagnitude); } }
@@ -232,13 +231,5 @@ namespace UnityEngine
 
 		/// <summary>The index of a layer in the project's layer table (Host.Layers), or -1.</summary>
 		public static int NameToLayer (string layerName) { return Array.IndexOf (Host.Layers, layerName); }
-
-		public static int GetMask (params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-				m |= 1 << NameToLayer (n);
-			return m;
-		}
 	}
 }

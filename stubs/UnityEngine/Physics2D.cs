@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): plain 2D physics. Shapes are axis-aligned boxes
-// (a circle counts as its bounding box); dynamic bodies fall, move by their velocity and stop on
-// colliders that have no body (the ground); contacts send OnCollisionEnter2D and
-// OnTriggerEnter2D/Stay2D/Exit2D to the scripts of both objects.
+// (a circle counts as its bounding box, except between two circles); dynamic bodies fall, move by
+// their velocity, stop on colliders that have no body (the ground) and push each other apart.
+// Contacts send OnCollisionEnter2D and OnTriggerEnter2D/Stay2D/Exit2D to the scripts of both
+// objects; a contact keeps the kind (trigger or collision) it began with until the two part.
+// Queries (OverlapPoint, OverlapCircle, Linecast) skip triggers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
