@@ -315,8 +315,8 @@ public class GameMaster : MonoBehaviour
         // one ingredient spawn at once and the timer label is written immediately.
         StartCoroutine(SpawnEnemyAndIngredient());
 
-        StartCoroutine(GameTimer());
         countdown = gameCountdown;
+        StartCoroutine(GameTimer());
         gameStart = true;
         JoystickCameraActive();
     }

@@ -18,9 +18,9 @@ public class JobTests : GameTest
 		Assert.NotNull (Text ("GuiCanvas/Story/Text"));
 		Assert.Null (Find ("GuiCanvas/Play"));
 
-		Cmd ("press Cancel", "wait 1.5");
+		Cmd ("press Cancel");
 		Assert.Null (Find ("GuiCanvas/Story"));
-		Assert.Equal ("3:59 till morning", Text ("Hud/ShowTime"));
+		Assert.Equal ("4:00 till morning", Text ("Hud/ShowTime"));
 		Assert.True (Find ("MusicPlayer").GetComponent<AudioSource> ().isPlaying);
 		Assert.Equal (1, Count ("Player"));
 		Assert.Same (PlayerObject.transform, Camera.main.GetComponent<Camera2DFollow> ().target);
