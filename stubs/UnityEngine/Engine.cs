@@ -66,7 +66,7 @@ namespace UnityEngine
 		/// <summary>Turns a built object into a prefab: an asset outside the scene that only Instantiate copies.</summary>
 		public static GameObject Prefab (GameObject go)
 		{
-			foreach (Transform t in Inactive (go.transform).Append (go.transform)) {
+			foreach (Transform t in Descendants (go.transform).Append (go.transform)) {
 				t.gameObject.isAsset = true;
 				objects.Remove (t.gameObject);
 				behaviours.RemoveAll (b => b.gameObject == t.gameObject);
@@ -74,11 +74,11 @@ namespace UnityEngine
 			return go;
 		}
 
-		static IEnumerable<Transform> Inactive (Transform t)
+		static IEnumerable<Transform> Descendants (Transform t)
 		{
 			foreach (Transform c in t.children) {
 				yield return c;
-				foreach (Transform d in Inactive (c))
+				foreach (Transform d in Descendants (c))
 					yield return d;
 			}
 		}

@@ -229,8 +229,6 @@ namespace UnityEngine
 				c.body = c.attachedRigidbody;
 			foreach (Rigidbody2D rb in all.Select (c => c.body).Where (b => b != null && !b.isKinematic).Distinct ())
 				Move (rb, all.Where (c => c.body == rb && !c.isTrigger).ToList (), ground, dt);
-			foreach (Collider2D c in all)
-				c.body = c.attachedRigidbody;
 			Separate (all.Where (c => !c.isTrigger && c.body != null && !c.body.isKinematic).ToList ());
 			Contacts (all);
 		}
