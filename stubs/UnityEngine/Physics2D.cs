@@ -224,9 +224,9 @@ namespace UnityEngine
 		internal static void Step (float dt)
 		{
 			List<Collider2D> all = Colliders ().ToList ();
-			List<Collider2D> ground = all.Where (c => !c.isTrigger && c.attachedRigidbody == null).ToList ();
 			foreach (Collider2D c in all)
 				c.body = c.attachedRigidbody;
+			List<Collider2D> ground = all.Where (c => !c.isTrigger && c.body == null).ToList ();
 			foreach (Rigidbody2D rb in all.Select (c => c.body).Where (b => b != null && !b.isKinematic).Distinct ())
 				Move (rb, all.Where (c => c.body == rb && !c.isTrigger).ToList (), ground, dt);
 			Separate (all.Where (c => !c.isTrigger && c.body != null && !c.body.isKinematic).ToList ());
