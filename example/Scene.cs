@@ -252,7 +252,7 @@ public static class Scene
 		s.attackSound = Clip ("swing");
 		s.BulletHolesPrefab = bulletHolePrefab;
 		GameObject spear = Obj ("Spear", null, -5, 0.05f, "Weapon");
-		Body (spear, 1.2f, 0.1f);
+		Body (spear, 1.2f, 0.1f).mass = 0.25f;
 		spear.AddComponent<AudioSource> ();
 		spear.AddComponent<Spear> ().throwSound = Clip ("throw");
 		GameObject gun = Obj ("Gun", null, 21, 0.15f, "Weapon");

@@ -324,8 +324,13 @@ public class GameMaster : MonoBehaviour
     IEnumerator ShowRestart(string mess, bool newScore)
     {
         // The large damage value is meant to kill the player outright so nobody is left moving
-        // behind the end screen. This needs an object tagged Player to exist at this point.
-        GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().DamagePlayer(999999); // kills player
+        // behind the end screen; a player who is dead and waiting for his respawn is left alone.
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        if (player)
+        {
+            player.GetComponent<Player>().DamagePlayer(999999); // kills player
+        }
+
         guiPlay.SetActive(false);
         guiStory.SetActive(false);
         guiRestart.SetActive(true);

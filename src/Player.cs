@@ -180,7 +180,7 @@ public class Player : MonoBehaviour
 		if (spatula)
 			spatula.inArmOf (true, gameObject);
 		itemTransform.parent = arm;
-		if (weapon) {
+		if (weapon || spear) {
 			itemTransform.localPosition = new Vector2 (0.27f, .1f);
 			itemTransform.localRotation = Quaternion.identity;
 		}

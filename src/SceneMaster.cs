@@ -50,12 +50,12 @@ public class SceneMaster : MonoBehaviour
         // F1 toggles between following the player and a fixed camera.
         if (f1 && playerFollowing)
         {
-            cameraFollow.target = null;
+            cameraFollow.enabled = false;
             playerFollowing = false;
         }
         else if (f1 && !playerFollowing)
         {
-            cameraFollow.target = playerObject.transform;
+            cameraFollow.enabled = true;
             playerFollowing = true;
         }
         if (f2 && timeScaled)

@@ -63,6 +63,7 @@ public class JobTests : GameTest
 		GameMaster.instance.BakedDonut ();
 		GameMaster.instance.BakedDonut ();
 		GameMaster.instance.BakedEnemy ();
+		PlayerObject.GetComponent<Player> ().DamagePlayer (100);
 		Cmd ("wait 3.5");
 		Assert.Equal ("Donuts win!", Text ("TimesUp/GameStatus"));
 		Assert.Equal ("2", Text ("Restart/Stats/Donuts"));
@@ -285,11 +286,13 @@ public class JobTests : GameTest
 	public void J14_DebugKeysToggleFollowSpeedLightAndHud ()
 	{
 		StartRound ();
-		Camera2DFollow follow = Camera.main.GetComponent<Camera2DFollow> ();
+		Transform camera = Camera.main.transform;
 		Cmd ("press F1");
-		Assert.Null (follow.target);
-		Cmd ("press F1");
-		Assert.Same (PlayerObject.transform, follow.target);
+		Vector3 still = camera.position;
+		Walk (-1, 1.5f);
+		Assert.Equal (still, camera.position);
+		Cmd ("press F1", "wait 2");
+		Assert.InRange (camera.position.x - PlayerObject.transform.position.x, -3.5f, 0);
 		Cmd ("press F2");
 		Assert.Equal (0.5f, Time.timeScale);
 		Cmd ("press F2");

@@ -160,13 +160,16 @@ public class RuleTests : GameTest
 		Cmd ("hold Fire1", "wait 0.2", "release Fire1");
 		Spear spear = Find ("Spear").GetComponent<Spear> ();
 		Assert.Null (spear.transform.parent);
-		Walk (-1, 1);
+		Walk (-1, 0.9f);
+		Cmd ("wait 1.5");
 		Assert.Equal ("Spear", PlayerObject.GetComponent<Player> ().playerStats.WeaponName);
+		float from = spear.transform.position.x;
+		Enemy enemy = SpawnEnemy (PlayerObject.transform.position.x - 7, true);
 		Cmd ("mouse 100 300", "wait 0.1", "press Fire1");
-		Assert.Null (spear.transform.parent);
-		Enemy enemy = SpawnEnemy (spear.transform.position.x - 1.2f, true);
-		Cmd ("wait 0.1");
+		for (int i = 0; i < 75 && spear.transform.parent == null; i++)
+			Cmd ("wait 0.02");
 		Assert.Same (enemy.transform, spear.transform.parent);
+		Assert.True (from - spear.transform.position.x > 4);
 		Assert.True (enemy.enemyStats.Killed);
 	}
 
