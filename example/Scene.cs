@@ -26,9 +26,10 @@ public static class Scene
 		Ally = 1 << 11;
 		for (int i = 0; i < 32; i++) {
 			Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("Pocket"), i);
-			Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("NoCollision"), i);
-			if (i != 8)
+			if (i != 8) {
+				Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("NoCollision"), i);
 				Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("Debris"), i);
+			}
 		}
 
 		Host.SceneBuilder = () => Build (touch);

@@ -125,7 +125,8 @@ public class BakerySystem : MonoBehaviour
 
 	void OnTriggerStay2D (Collider2D coll)
 	{
-		// Drops are rate limited to one batch per 0.3 s while a carrier stays inside.
+		// Drops are rate limited to one batch per 0.3 s; the wait starts only when a carrier has
+		// unloaded something, so an empty one does not hold up the others.
 		if (Time.time > nextTimeToDrop) {
 			if (coll.tag == "Player" || coll.tag == "Ally" || coll.tag == "Enemy" || coll.name.Contains ("Cart")) {
 				Pocket pocket = coll.GetComponent<Pocket> ();
@@ -135,6 +136,7 @@ public class BakerySystem : MonoBehaviour
 						if (item.name == "Pocket") {
 							continue;			
 						}
+						nextTimeToDrop = Time.time + 0.3f;
 						item.parent = bakeryWarehouse;
 
 						// Strips "(Clone)" so an instantiated "Flour(Clone)" counts as Flour; any
@@ -152,7 +154,6 @@ public class BakerySystem : MonoBehaviour
 						}
 					}
 				}
-				nextTimeToDrop = Time.time + 0.3f;
 			}
 		}
 	}

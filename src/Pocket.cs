@@ -92,10 +92,14 @@ public class Pocket : MonoBehaviour
 		if (pocket == null) { // nothing to return
 			return new Transform[]{ };
 		}
-		Transform[] children = pocket.GetComponentsInChildren<Transform> ();
+		// The pocket and its own items: what hangs on an item goes with that item.
+		Transform[] children = new Transform[pocket.childCount + 1];
+		children [0] = pocket;
+		for (int i = 1; i < children.Length; i++)
+			children [i] = pocket.GetChild (i - 1);
 		
 		foreach (Transform t in children) {
-			// GetComponentsInChildren includes the pocket itself.
+			// The array includes the pocket itself.
 			if (t.name == "Pocket") { // skipping pocket transform
 				continue;
 			}// returning item back to the game

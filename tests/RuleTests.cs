@@ -101,6 +101,54 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void APocketDropsItsOwnItemsWithWhatHangsOnThemAndTheyLand ()
+	{
+		StartRound ();
+		Spawn ("Milk", 2, 0.3f);
+		Spawn ("Eggs", 2, 0.3f);
+		Walk (1, 0.4f);
+		Cmd ("wait 0.1");
+		Pocket pocket = PlayerObject.GetComponent<Pocket> ();
+		Transform[] items = pocket.pocket.Cast<Transform> ().ToArray ();
+		Point (0, 0).SetParent (items [0], false);
+		pocket.DropItems (0.7f);
+		Cmd ("wait 0.5");
+		Assert.All (items, item => Assert.InRange (item.position.y, 0, 0.5f));
+		Cmd ("wait 0.5");
+		Assert.Equal (2, pocket.itemsCount);
+
+		Enemy enemy = SpawnEnemy (10, true);
+		Spawn ("Sugar", 10, 1.5f);
+		Spawn ("Yeast", 10, 1.5f);
+		Cmd ("wait 0.5");
+		Transform[] carried = enemy.GetComponent<Pocket> ().pocket.Cast<Transform> ().ToArray ();
+		Assert.Equal (2, carried.Length);
+		Point (0, 0).SetParent (carried [0], false);
+		enemy.DamageEnemy (100);
+		Cmd ("wait 0.5");
+		Assert.All (carried, item => Assert.True (item && item.parent == null));
+	}
+
+	[Fact]
+	public void AnEmptyCarrierInABakeryDoesNotHoldUpALoadedOne ()
+	{
+		StartRound ();
+		Find ("Cart").transform.position = new Vector3 (-13.4f, 0.3f, 0);
+		foreach (string ingredient in new [] { "Flour", "Eggs", "Sugar" })
+			Spawn (ingredient, 2, 0.3f);
+		Walk (1, 0.4f);
+		Cmd ("wait 0.1");
+		Pocket pocket = PlayerObject.GetComponent<Pocket> ();
+		Assert.Equal (3, pocket.itemsCount);
+		Point (0, 0).SetParent (pocket.pocket.GetChild (0), false);
+		Walk (-1, 2.6f);
+		Cmd ("wait 1");
+		Assert.Equal (0, pocket.itemsCount);
+		Assert.Equal (3, GameStats.instance.Get ("collectedIngredients"));
+		Assert.DoesNotContain ("Exception", log.ToString ());
+	}
+
+	[Fact]
 	public void DeathRunsOnceHoweverOftenTheBodyIsHit ()
 	{
 		StartRound ();
