@@ -21,10 +21,9 @@ public class Platformer2DUserControl : MonoBehaviour
 
 	void FixedUpdate ()
 	{
-		if (jump) {
+		if (character.Move (new Vector2 (Input.GetAxis ("Horizontal"), 0), false, jump, false, false)) {
 			GameStats.instance.Increment ("jumps");
 		}
-		character.Move (new Vector2 (Input.GetAxis ("Horizontal"), 0), false, jump, false, false);
 		jump = false;
 	}
 }

@@ -22,10 +22,13 @@ public class PlatformerCharacter2D : MonoBehaviour
 		rb = GetComponent<Rigidbody2D> ();
 	}
 
-	public void Move (Vector2 move, bool crouch, bool jump, bool faceMoveDirection, bool attack)
+	/// <summary>
+	/// Returns true when the character jumps.
+	/// </summary>
+	public bool Move (Vector2 move, bool crouch, bool jump, bool faceMoveDirection, bool attack)
 	{
 		if (stopped) {
-			return;
+			return false;
 		}
 		rb.velocity = new Vector2 (move.x * maxSpeed, rb.velocity.y);
 
@@ -36,7 +39,9 @@ public class PlatformerCharacter2D : MonoBehaviour
 		// A jump only starts from the ground.
 		if (jump && Physics2D.OverlapCircle (groundCheck.position, groundedRadius, whatIsGround)) {
 			rb.AddForce (new Vector2 (0f, jumpForce));
+			return true;
 		}
+		return false;
 	}
 
 	/// <summary>

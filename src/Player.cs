@@ -46,6 +46,7 @@ public class Player : MonoBehaviour
 		if (cameraEffects == null) {
 			Debug.LogError ("GameMaster need CameraEffects Component");
 		}
+		lastPosition = transform.position;
 		StartCoroutine (DistanceTraveled ()); 
 	}
 

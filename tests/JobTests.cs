@@ -228,14 +228,15 @@ public class JobTests : GameTest
 	public void J11_StatsSurviveANewRunAndAGoalEarnsItsAchievement ()
 	{
 		StartRound (stored: "jumps\t999\n");
-		Cmd ("press Jump", "wait 0.5");
+		Cmd ("wait 0.5", "press Jump", "wait 0.2", "press Jump", "wait 0.3");
 		Assert.Equal ("Jumper", Text ("SpecialMessageCanvas/AchievementMessage(Clone)/Title"));
 		Cmd ("click GameMaster ExitGame");
 		Assert.True (Host.QuitRequested);
 
 		Scene.Start (prefs, 7);
-		Assert.Equal (1000, GameStats.instance.Get ("jumps"));
 		Cmd ("press Cancel", "press Cancel", "click Manager ShowAchievements");
+		Assert.Equal (1000, GameStats.instance.Get ("jumps"));
+		Assert.Equal (0, GameStats.instance.Get ("distanceTravelled"));
 		Transform list = Find ("Menu/Achievements/Mask/General").transform;
 		Assert.Equal (9, list.childCount);
 		Transform jumper = list.Cast<Transform> ().Single (e => e.GetChild (0).GetComponent<Text> ().text == "Jumper");
