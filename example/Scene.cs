@@ -229,18 +229,14 @@ public static class Scene
 		Obj ("Fog", flat.transform);
 		Obj ("LampLight", Obj ("Lamp", Obj ("Lamp", flat.transform, 0, 1).transform).transform).AddComponent<Light> ();
 		Obj ("Windows", flat.transform).SetActive (false);
-		GameObject door = Obj ("Door", null, 29, 1);
-		Box (door, 3, 2, true);
-		door.AddComponent<AudioSource> ();
-		DoorSystem doorSystem = door.AddComponent<DoorSystem> ();
-		doorSystem.openSound = Clips ("open");
-		doorSystem.closeSound = Clips ("close");
+		DoorSystem doorSystem = Door ("Door", 29, 3);
 		doorSystem.front = false;
 		doorSystem.left = false;
-		GameObject doorSprite = Obj ("door", door.transform);
+		GameObject doorSprite = Obj ("door", doorSystem.transform);
 		doorSprite.transform.localScale = new Vector3 (0.15f, 1, 1);
 		doorSprite.AddComponent<SpriteRenderer> ();
-		Box (Obj ("doorCollider", door.transform), 0.2f, 2);
+		Box (Obj ("doorCollider", doorSystem.transform), 0.2f, 2);
+		Obj ("door", Door ("FrontDoor", 31.5f, 1).transform).AddComponent<SpriteRenderer> ();
 
 		// Things to pick up, break and push
 		GameObject spatula = Obj ("Spatula", null, -3, 0.15f, "Weapon");
@@ -324,6 +320,18 @@ public static class Scene
 		attack.attackSound = Clip ("punch");
 		attack.BulletHolesPrefab = bulletHolePrefab;
 		return c;
+	}
+
+	/// <summary>A door's trigger; a front door (the default) has no collider of its own.</summary>
+	static DoorSystem Door (string name, float x, float width)
+	{
+		GameObject door = Obj (name, null, x, 1);
+		Box (door, width, 2, true);
+		door.AddComponent<AudioSource> ();
+		DoorSystem doorSystem = door.AddComponent<DoorSystem> ();
+		doorSystem.openSound = Clips ("open");
+		doorSystem.closeSound = Clips ("close");
+		return doorSystem;
 	}
 
 	static void Bakery (string name, float x)

@@ -23,7 +23,6 @@ public class DoorSystem : MonoBehaviour
 
 	private void Update ()
 	{
-		// Only Open sets the open flag, so front doors never enter this auto-close path.
 		if (open && Time.time > closeCooldown) {
 			if (front) {
 				CloseFront ();
@@ -66,6 +65,8 @@ public class DoorSystem : MonoBehaviour
 		Vector3 open = left ? new Vector3 (0.15f, 1f, 1f) : new Vector3 (-0.15f, 1f, 1f);
 		StartCoroutine (Animations.instance.LerpScale (open, 0.3f, doorTransform));
 		RandomizeSfx (openSound);
+		this.open = true;
+		closeCooldown = Time.time + 3f;
 	}
 
 	private void CloseFront ()
@@ -73,11 +74,11 @@ public class DoorSystem : MonoBehaviour
 		Vector3 close = left ? new Vector3 (1f, 1f, 1f) : new Vector3 (-1f, 1f, 1f);
 		StartCoroutine (Animations.instance.LerpScale (close, 0.3f, doorTransform));
 		RandomizeSfx (closeSound);
+		this.open = false;
 	}
 
 	void OnTriggerEnter2D (Collider2D item)
 	{
-		// Front doors leave open false, so every entry replays the opening.
 		if (!open) {
 			if (item.transform.tag == "Player" || item.transform.tag == "Ally" || item.transform.tag == "Enemy") {
 				if (front) {

@@ -77,13 +77,13 @@ public class Enemy : MonoBehaviour
 		if (!laughing && laughSounds.Length > 0) {
 			StartCoroutine (Laughing ());	
 		}
-		// The weapon is thrown only once per enemy and pushed along +x regardless of facing.
+		// The weapon is thrown only once per enemy and pushed the way the enemy faces.
 		if (weaponSlot && !throws) {
 			throws = true;	
 			childRb = weaponSlot.GetComponentInChildren<Rigidbody2D> ();
 			if (childRb) {
 				childRb.isKinematic = false;
-				childRb.AddForce (new Vector2 (10, 0), ForceMode2D.Impulse);
+				childRb.AddForce (new Vector2 (10 * Mathf.Sign (transform.localScale.x), 0), ForceMode2D.Impulse);
 			}
 		}
 	}

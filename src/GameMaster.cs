@@ -57,6 +57,7 @@ public class GameMaster : MonoBehaviour
     int donutsOnMap = 0;
     int enemiesOnMap = 0;
     int countdown = 0;
+    int elapsed = 0;
     int playerLevel = 0;
     Menu mainMenu;
     GameObject bakeryInfo;
@@ -316,6 +317,7 @@ public class GameMaster : MonoBehaviour
         StartCoroutine(SpawnEnemyAndIngredient());
 
         countdown = gameCountdown;
+        elapsed = 0;
         StartCoroutine(GameTimer());
         gameStart = true;
         JoystickCameraActive();
@@ -420,16 +422,16 @@ public class GameMaster : MonoBehaviour
         showTimer.text = string.Format("{0:0}:{1:00} till morning", Mathf.Floor(countdown / 60), countdown % 60);
         yield return new WaitForSeconds(1);
         countdown--;
+        elapsed++;
 
-        // The check uses elapsed time (gameCountdown - countdown). A clock bonus moves the elapsed
-        // time back by 25, so this check and the howto check below can match again later in the
-        // round.
-        if (gameStart && (gameCountdown - countdown == 1))
+        // The check uses the round's elapsed seconds, which a clock bonus does not move, so this
+        // check and the howto check below match once a round.
+        if (gameStart && (elapsed == 1))
         {
             StartCoroutine(ShowMessage("Collect as many Ingredients as you can, before time runs out!"));
         }
 
-        if (gameStart && (gameCountdown - countdown == 5))
+        if (gameStart && (elapsed == 5))
         {
             // ShowHowto limits itself across sessions through the stored showHowto counter, so
             // only the first few rounds pause for it.
@@ -706,9 +708,8 @@ public class GameMaster : MonoBehaviour
         // count donuts on map and spawn new one if is enough place
         donutsOnMap = GameObject.FindGameObjectsWithTag("Ally").Length;
 
-        // With > here, a spawn still happens when the count equals the cap, so up to
-        // maxDonutsOnMap + 1 allies can exist.
-        if (donutsOnMap > maxDonutsOnMap)
+        // As with enemies, no spawn once the count reaches the cap.
+        if (donutsOnMap >= maxDonutsOnMap)
         {
             return;
         }
@@ -737,9 +738,9 @@ public class GameMaster : MonoBehaviour
         // count ingredients on map and spawn new one if is enough place
         ingredientsOnMap = GameObject.FindGameObjectsWithTag("Ingredient").Length;
 
-        // This uses the same > rule as allies, so up to maxIngredientsOnMap + 1 ingredients can
-        // exist. The cap is checked only once per call, even when several prefabs match below.
-        if (ingredientsOnMap > maxIngredientsOnMap)
+        // The same cap rule as allies. The cap is checked only once per call, even when several
+        // prefabs match below.
+        if (ingredientsOnMap >= maxIngredientsOnMap)
         {
             return;
         }

@@ -259,6 +259,11 @@ public class JobTests : GameTest
 		Cmd ("click GameMaster HideHowtoAchievements");
 		Assert.Null (Find ("GuiCanvas/Howto"));
 		Assert.Equal (1, Time.timeScale);
+
+		GameMaster.instance.TimeBonus ();
+		Cmd ("wait 26");
+		Assert.Equal (1, Time.timeScale);
+		Assert.Equal (1, PlayerPrefs.GetInt ("showHowto"));
 	}
 
 	[Fact]
@@ -321,8 +326,11 @@ public class JobTests : GameTest
 		Assert.Equal (0, Camera.main.cullingMask & windows);
 		Assert.True (Find ("LampLight").GetComponent<Light> ().enabled);
 		Assert.Null (Find ("Door/doorCollider"));
+		Transform frontDoor = Find ("FrontDoor/door").transform;
+		Assert.Equal (0.15f, frontDoor.localScale.x, 2);
 		Cmd ("wait 3");
 		Assert.NotNull (Find ("Door/doorCollider"));
+		Assert.Equal (1, frontDoor.localScale.x, 2);
 
 		Walk (-1, 3);
 		Assert.Equal (-3, cover.localPosition.z);

@@ -54,7 +54,7 @@ public class RuleTests : GameTest
 		Cmd ("wait 0.1");
 		for (int level = 1; level <= 4; level++)
 			Assert.Equal (1, Named ("Upgrade" + level + "(Clone)"));
-		Assert.Equal (6, Count ("Ally"));
+		Assert.Equal (5, Count ("Ally"));
 	}
 
 	[Fact]
@@ -66,10 +66,10 @@ public class RuleTests : GameTest
 		Assert.Equal (2, Count ("Enemy"));
 		for (int i = 0; i < 10; i++)
 			GameMaster.instance.SpawnIngredient ();
-		Assert.Equal (6, Count ("Ingredient"));
+		Assert.Equal (5, Count ("Ingredient"));
 		for (int i = 0; i < 10; i++)
 			GameMaster.instance.SpawnAllies ();
-		Assert.Equal (6, Count ("Ally"));
+		Assert.Equal (5, Count ("Ally"));
 	}
 
 	[Fact]
@@ -146,6 +146,18 @@ public class RuleTests : GameTest
 		Assert.Equal (0, pocket.itemsCount);
 		Assert.Equal (3, GameStats.instance.Get ("collectedIngredients"));
 		Assert.DoesNotContain ("Exception", log.ToString ());
+	}
+
+	[Fact]
+	public void AnEnemyThrowsItsRollingPinTheWayItFaces ()
+	{
+		StartRound ();
+		Enemy enemy = SpawnEnemy (9);
+		Cmd ("wait 3");
+		Transform pin = enemy.transform.FindChild ("WeaponSlot/RollingPin");
+		Assert.False (pin.GetComponent<Rigidbody2D> ().isKinematic);
+		Assert.Equal (-1, enemy.transform.localScale.x);
+		Assert.True (pin.position.x < enemy.transform.position.x - 1);
 	}
 
 	[Fact]
