@@ -25,7 +25,7 @@ public class AchievementManager : MonoBehaviour {
 		}      
 			
 		else if(instance != this){
-			DontDestroyOnLoad(gameObject);   
+			Destroy(gameObject);
 		}
 
 		guiAchievementsParent = GameObject.Find ("GuiCanvas/Menu/Achievements");

@@ -54,6 +54,13 @@ public class AttackArm : MonoBehaviour
 		allyAI = transform.parent.GetComponent<AllyAI> ();
 	}
 
+	void OnDestroy ()
+	{
+		if (joystick != null) {
+			joystick.ControllerMovedEvent -= ControllerMoved;
+		}
+	}
+
 	void ControllerMoved (Vector3 v, CNAbstractController obj)
 	{
 		if (player && Time.time > timeToAttack) {

@@ -76,7 +76,7 @@ public class GameMaster : MonoBehaviour
         }
         else if (instance != this)
         {
-            DontDestroyOnLoad(gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -244,7 +244,7 @@ public class GameMaster : MonoBehaviour
     public void ResumeGame()
     {
         // Toggle's result decides the pause state. Time.timeScale 0 also stops the timer and spawn
-        // coroutines.
+        // coroutines; after the round has ended, closing the menu leaves them stopped.
         if (mainMenu.Toggle())
         {
             Time.timeScale = 0;
@@ -253,7 +253,7 @@ public class GameMaster : MonoBehaviour
         else
         {
             JoystickCameraActive();
-            Time.timeScale = 1;
+            Time.timeScale = gameEnd ? 0 : 1;
         }
     }
 

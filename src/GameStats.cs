@@ -26,7 +26,7 @@ public class GameStats : MonoBehaviour
 		if (instance == null) {
 			instance = this;
 		} else if (instance != this) {
-			DontDestroyOnLoad (gameObject);
+			Destroy (gameObject);
 		}
 	}
 

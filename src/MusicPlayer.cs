@@ -12,7 +12,7 @@ public class MusicPlayer : MonoBehaviour
 		if (instance == null) {
 			instance = this;
 		} else if (instance != this) {
-			DontDestroyOnLoad (gameObject);
+			Destroy (gameObject);
 		}
 		audioSource = GetComponent<AudioSource> ();
 	}

@@ -16,13 +16,18 @@ public class Spear : MonoBehaviour
 		rb = GetComponent<Rigidbody2D> ();
 	}
 	
-	void FixedUpdate ()
+	void Update ()
 	{
+		// A one-frame press is read in Update: a frame can pass without a fixed step.
 		if (inArm) {
 			if (Input.GetButtonDown ("Fire1")) {
 				Throw ();
 			}
 		}
+	}
+
+	void FixedUpdate ()
+	{
 		if (flying) {
 			// Multiplying by localScale.x flips the direction for a mirrored spear, so it points
 			// along its flight.

@@ -20,7 +20,7 @@ public class UpgradeManager : MonoBehaviour
 		if (instance == null) {
 			instance = this;
 		} else if (instance != this) {
-			DontDestroyOnLoad (gameObject);    
+			Destroy (gameObject);
 		}
 		guiUpgradesParent = GameObject.Find ("GuiCanvas/Howto/UpgradesHowto");
 		// The upgrades list starts hidden until ShowUpgradesList runs.
@@ -70,7 +70,7 @@ public class UpgradeManager : MonoBehaviour
 	public void UpgradeToLevel (int level)
 	{
 		upgradesMessages = Instantiate (upgradesMessagesPrefab);
-		// Only child level-1 of the fresh copy is moved to the canvas. The rest stay in the
+		// Only child level-1 of the fresh copy is moved to the canvas. The rest go with the
 		// instantiated copy.
 		Transform messageCube = upgradesMessages.GetChild (level - 1);
 		messageCube.gameObject.SetActive (true);
@@ -78,6 +78,7 @@ public class UpgradeManager : MonoBehaviour
 		// worldPositionStays false keeps the local layout under the canvas. The scale grows from
 		// zero to 1 over 0.5 s.
 		messageCube.SetParent (instance.specialMessageCanvas, false);
+		Destroy (upgradesMessages.gameObject);
 		if (audioSource) {
 			audioSource.clip = upgradeSound;
 			audioSource.Play ();

@@ -268,8 +268,11 @@ namespace UnityEngine
 			if (obj is GameObject go) {
 				foreach (Transform child in go.transform.children.ToArray ())
 					DestroyNow (child.gameObject);
-				foreach (Component c in go.components)
+				foreach (Component c in go.components) {
+					if (c is MonoBehaviour b && b.awoken)
+						b.Send ("OnDestroy");
 					c.destroyed = true;
+				}
 				go.transform.parent?.children.Remove (go.transform);
 				objects.Remove (go);
 			} else if (obj is Component c && !(obj is Transform)) {
