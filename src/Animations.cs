@@ -70,17 +70,17 @@ public class Animations : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator FadeSpriteToWhite(float originalAlpha, float aTime,Transform trans) {
+	public IEnumerator FadeSpriteToWhite(float targetAlpha, float aTime,Transform trans) {
 
 		if (!trans)
 			yield break;
-		// The fade starts from the sprite's current alpha and moves toward originalAlpha.
-		float targetAlpha = trans.GetComponent<SpriteRenderer>().color.a;
+		// The fade starts from the sprite's current alpha and moves toward targetAlpha.
+		float originalAlpha = trans.GetComponent<SpriteRenderer>().color.a;
 
 		for (float t = 0.0f; t < 1.0f; t += Time.deltaTime/aTime)
 		{
 			// The colour is computed before the yield but applied only after it.
-			Color newColor = new Color(255, 255, 255, Mathf.Lerp(targetAlpha, originalAlpha, t));
+			Color newColor = new Color(255, 255, 255, Mathf.Lerp(originalAlpha, targetAlpha, t));
 
 			yield return new WaitForEndOfFrame ();
 			if (!trans)
@@ -90,15 +90,15 @@ public class Animations : MonoBehaviour {
 
 	}
 
-	public IEnumerator FadeSpriteToBlack(float originalAlpha, float aTime,Transform trans)  {
+	public IEnumerator FadeSpriteToBlack(float targetAlpha, float aTime,Transform trans)  {
 
 		if (!trans)
 			yield break;
-		float targetAlpha = trans.GetComponent<SpriteRenderer>().color.a;
+		float originalAlpha = trans.GetComponent<SpriteRenderer>().color.a;
 
 		for (float t = 0.0f; t < 1.0f; t += Time.deltaTime/aTime)
 		{
-			Color newColor = new Color(0, 0, 0, Mathf.Lerp(targetAlpha, originalAlpha, t));
+			Color newColor = new Color(0, 0, 0, Mathf.Lerp(originalAlpha, targetAlpha, t));
 
 			yield return new WaitForEndOfFrame ();
 			if (!trans)

@@ -126,23 +126,23 @@ public class AttackArm : MonoBehaviour
 
 				HitEffect (hit);
 
-				Player P = hit.transform.GetComponent<Player> ();
-				Enemy E = hit.transform.GetComponent<Enemy> ();
-				if (P) {
-					P.DamagePlayer (Damage);	
+				Player hitPlayer = hit.transform.GetComponent<Player> ();
+				Enemy hitEnemy = hit.transform.GetComponent<Enemy> ();
+				if (hitPlayer) {
+					hitPlayer.DamagePlayer (Damage);	
 				}
-				if (E) {
-					E.DamageEnemy (Damage);	
+				if (hitEnemy) {
+					hitEnemy.DamageEnemy (Damage);	
 				}
 
 				// A hit player has a one-in-two chance of dropping pocket items; Range(0, 2)
 				// returns 0 or 1.
-				if (P) {
+				if (hitPlayer) {
 					int rand = UnityEngine.Random.Range (0, 2);
 					if (rand == 0) {
 						Pocket pocket = hit.transform.GetComponent<Pocket> ();
-						float forceAttachItem = 0.7f;
-						pocket.DropItems (forceAttachItem);
+						float dropCooldown = 0.7f;
+						pocket.DropItems (dropCooldown);
 					}
 				}
 			}

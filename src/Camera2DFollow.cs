@@ -45,13 +45,13 @@ public class Camera2DFollow : MonoBehaviour
 			return;
 		}
 		// Movement along x since the last frame, used only for its size and sign.
-		float cartVelocity = (target.position - lastTargetPosition).x;
+		float xMoveDelta = (target.position - lastTargetPosition).x;
 		// only update lookahead pos if accelerating or changed direction
-		bool updateLookAheadTarget = Mathf.Abs (cartVelocity) > lookAheadMoveThreshold;
+		bool updateLookAheadTarget = Mathf.Abs (xMoveDelta) > lookAheadMoveThreshold;
 		if (updateLookAheadTarget) {
 			// Look-ahead jumps fully to lookAheadFactor ahead in the direction of motion; with the
 			// default 3 that is 3 units.
-			lookAheadPos = lookAheadFactor * Vector3.right * Mathf.Sign (cartVelocity);
+			lookAheadPos = lookAheadFactor * Vector3.right * Mathf.Sign (xMoveDelta);
 		} else {
 			// Slow or no motion eases the look-ahead back to zero at lookAheadReturnSpeed per
 			// second.

@@ -206,11 +206,11 @@ public class EnemyAI : MonoBehaviour {
 		return searchNearestWithGameobject(GameObject.FindGameObjectsWithTag(tag), checkIfHaveParent);
 	}
 
-	private Transform searchNearestWithGameobject (GameObject[] findedObjects, bool checkIfHaveParent=false) {
+	private Transform searchNearestWithGameobject (GameObject[] foundObjects, bool checkIfHaveParent=false) {
 		float nearestDistanceSqr = Mathf.Infinity;
         Transform transformToReturn = null;
 
-        foreach (GameObject tagged in findedObjects) {
+        foreach (GameObject tagged in foundObjects) {
             // Ingredients that have a parent are skipped because they are already being carried.
             if (checkIfHaveParent && tagged.transform.parent != null) continue;
             

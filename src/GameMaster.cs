@@ -61,7 +61,7 @@ public class GameMaster : MonoBehaviour
     int playerLevel = 0;
     Menu mainMenu;
     GameObject bakeryInfo;
-    string previousingredientType;
+    string previousIngredientType;
     GameObject joystickCamera;
     Text guiGameEnemiesStatsText;
     Text guiGameDonutsStatsText;
@@ -489,8 +489,8 @@ public class GameMaster : MonoBehaviour
         // gameCountdown 240 and countdown 120, the step is 10 - 120*10/240 = 5 units down. A time
         // bonus can push countdown above gameCountdown, which makes the step negative and lifts
         // the background above its start.
-        float coundownSteps = sunriseBackgroundMaxY-(countdown * sunriseBackgroundMaxY / (gameCountdown));
-        sunriseBackground.position = new Vector3(sunriseBgOriginalPosition.x, sunriseBgOriginalPosition.y - coundownSteps, sunriseBgOriginalPosition.z);
+        float countdownSteps = sunriseBackgroundMaxY-(countdown * sunriseBackgroundMaxY / (gameCountdown));
+        sunriseBackground.position = new Vector3(sunriseBgOriginalPosition.x, sunriseBgOriginalPosition.y - countdownSteps, sunriseBgOriginalPosition.z);
     }
 
     /// <summary>
@@ -537,7 +537,7 @@ public class GameMaster : MonoBehaviour
     }
 
     /// <summary>
-    /// The icons are switched only when the ingredient type changes. previousingredientType is
+    /// The icons are switched only when the ingredient type changes. previousIngredientType is
     /// updated at the end, so the comparisons above see the old value.
     /// </summary>
     public IEnumerator ShowBakeryInfo(string ingredientType, bool baking = false)
@@ -550,7 +550,7 @@ public class GameMaster : MonoBehaviour
         bakeryInfo.SetActive(true);
 
         //enable suitable ingredient, disable the rest
-        if (previousingredientType != ingredientType)
+        if (previousIngredientType != ingredientType)
         {
             GameObject[] ingrIcons = GameObject.FindGameObjectsWithTag("GuiBakeryInfo");
             foreach (GameObject icon in ingrIcons)
@@ -582,7 +582,7 @@ public class GameMaster : MonoBehaviour
                 icon.GetComponent<Image>().enabled = true;
 
                 //switch only icon to imitate ingredient can repopulate
-                if (previousingredientType != ingredientType)
+                if (previousIngredientType != ingredientType)
                 {
                     // Disabling and then re-enabling the Animator restarts its state. This replays
                     // the collecting animation for the new ingredient.
@@ -593,7 +593,7 @@ public class GameMaster : MonoBehaviour
             }
         }
 
-        previousingredientType = ingredientType;
+        previousIngredientType = ingredientType;
 
         yield return null;
     }
@@ -715,10 +715,10 @@ public class GameMaster : MonoBehaviour
         }
 
         // spawn donuts
-        Transform donutPrefab = Instantiate(Allies[0], AlliesSpawnPoints[UnityEngine.Random.Range(0, AlliesSpawnPoints.Length)].transform.position, Quaternion.identity) as Transform;
+        Transform donut = Instantiate(Allies[0], AlliesSpawnPoints[UnityEngine.Random.Range(0, AlliesSpawnPoints.Length)].transform.position, Quaternion.identity) as Transform;
         // The ally starts at zero scale and grows to full size over 0.3 seconds.
-        donutPrefab.localScale = Vector3.zero;
-        StartCoroutine(Animations.instance.LerpScale(new Vector3(1, 1, 1), 0.3f, donutPrefab));
+        donut.localScale = Vector3.zero;
+        StartCoroutine(Animations.instance.LerpScale(new Vector3(1, 1, 1), 0.3f, donut));
         donutsOnMap++;
     }
 

@@ -101,10 +101,10 @@ public class Player : MonoBehaviour
 			else
 				StartCoroutine (Animations.instance.FadeSpriteToWhite (0, 0.3f, buildingCover));
 			
-			var bignewPos = buildingCover.localPosition;
+			var coverPosition = buildingCover.localPosition;
 			// The cover sits at z 2 on entry and at z -3 on exit.
-			bignewPos.z = reverse ? -3 : 2;
-			buildingCover.localPosition = bignewPos;
+			coverPosition.z = reverse ? -3 : 2;
+			buildingCover.localPosition = coverPosition;
 		}
 	}
 

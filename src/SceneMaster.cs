@@ -20,7 +20,7 @@ public class SceneMaster : MonoBehaviour
     bool hudActive = true;
 	GameObject playerObject;
 	GameObject pointLight;
-	GameObject guiCanvas;
+	GameObject hud;
 	RectTransform hudRectTransform;
 
     Camera2DFollow cameraFollow;
@@ -29,14 +29,14 @@ public class SceneMaster : MonoBehaviour
     {
 		// GameObject.Find returns only active objects, so the Hud is looked up in Awake, before
 		// anything can hide it.
-		guiCanvas = GameObject.Find ("GuiCanvas/Play/Hud");
+		hud = GameObject.Find ("GuiCanvas/Play/Hud");
     }
 
 	void Start() {
 		cameraFollow = Camera.main.GetComponent<Camera2DFollow> ();
 		pointLight = Camera.main.transform.FindChild ("PointLight").gameObject;
 		playerObject = GameObject.FindGameObjectWithTag ("Player");
-		hudRectTransform = guiCanvas.GetComponent<RectTransform> ();
+		hudRectTransform = hud.GetComponent<RectTransform> ();
 	}
     void Update()
     {	

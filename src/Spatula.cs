@@ -94,9 +94,9 @@ public class Spatula : MonoBehaviour
 			// Pushes the hit body with impulse 6 along the weapon's direction.
 			hit.rigidbody.AddForce (mouse * 6, ForceMode2D.Impulse);
 			HitEffect (hit);
-			Enemy ehp = hit.transform.GetComponent<Enemy> ();
-			if (ehp) {
-				ehp.DamageEnemy (Damage);
+			Enemy enemy = hit.transform.GetComponent<Enemy> ();
+			if (enemy) {
+				enemy.DamageEnemy (Damage);
 			}
 		}
 	}

@@ -10,8 +10,8 @@ public class fadingText : MonoBehaviour {
 			Destroy(gameObject);
 		}
 		Color col = GetComponent<GUIText>().material.color;
-		float myLog = Time.time / period;
-		col.a = Mathf.Lerp(1.0f, 0.0f, myLog);
+		float progress = Time.time / period;
+		col.a = Mathf.Lerp(1.0f, 0.0f, progress);
 		GetComponent<GUIText>().material.color = col;
 	}
 }
