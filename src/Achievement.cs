@@ -40,7 +40,7 @@ public class Achievement {
 
 	public void GetAchievement() {
 		// GetInt gives 0 for a missing key, so an achievement never stored reads as locked.
-		unlocked = PlayerPrefs.GetInt (name) == 1 ? true : false;
+		unlocked = PlayerPrefs.GetInt (name) == 1;
 	}
 
 

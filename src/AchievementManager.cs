@@ -30,11 +30,11 @@ public class AchievementManager : MonoBehaviour {
 
 		guiAchievementsParent = GameObject.Find ("GuiCanvas/Menu/Achievements");
 
-		generalGroup = guiAchievementsParent.transform.FindChild("Mask/General").transform;
+		generalGroup = guiAchievementsParent.transform.FindChild("Mask/General");
 
         guiAchievementsParentHowto = GameObject.Find("GuiCanvas/Howto/AchievementsHowto");
 
-        generalGroupHowto = guiAchievementsParentHowto.transform.FindChild("Mask/General").transform;
+        generalGroupHowto = guiAchievementsParentHowto.transform.FindChild("Mask/General");
 
         // Deactivated only after both Find calls, because GameObject.Find skips inactive objects.
         guiAchievementsParentHowto.SetActive (false);
@@ -52,7 +52,7 @@ public class AchievementManager : MonoBehaviour {
 	}
 
 	void Start () {
-		audioSource = GetComponent<AudioSource> () as AudioSource;
+		audioSource = GetComponent<AudioSource> ();
 	}
 
 	void Update () {

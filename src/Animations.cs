@@ -39,7 +39,6 @@ public class Animations : MonoBehaviour {
 
 	public IEnumerator LerpRotate(Quaternion target, float time, Transform trans) {
 		Quaternion originalRotation = trans.localRotation;
-		Quaternion targetRotation = target;
 		float originalTime = time;
 		while (time > 0.0f) {
 			time -= Time.deltaTime;
@@ -52,13 +51,12 @@ public class Animations : MonoBehaviour {
 			// The ratio falls from 1 to 0, moving from the original toward the target. With 0.3 s
 			// and 0.1 s frames it gives 0.67, 0.33, then about 0. Slerp clamps the ratio, so an
 			// overshoot below 0 lands exactly on the target.
-			trans.localRotation = Quaternion.Slerp (targetRotation, originalRotation, time/originalTime);
+			trans.localRotation = Quaternion.Slerp (target, originalRotation, time/originalTime);
 		}
 	}
 
 	public IEnumerator LerpScale(Vector3 target, float time, Transform trans) {
 		Vector3 originalScale = trans.localScale;
-		Vector3 targetScale = target;
 		float originalTime = time;
 		while (time > 0.0f) {
 			time -= Time.deltaTime;
@@ -66,7 +64,7 @@ public class Animations : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 			if (!trans)
 				yield break;
-			trans.localScale = Vector3.Slerp (targetScale, originalScale, time/originalTime);
+			trans.localScale = Vector3.Slerp (target, originalScale, time/originalTime);
 		}
 	}
 

@@ -119,10 +119,9 @@ public class AttackArm : MonoBehaviour
 			if (hit.rigidbody != null) {
 				Debug.DrawLine (armPoint.position, hit.point, Color.red);
 				Vector2 dir = (attackPoint.position - armPoint.position).normalized;
-				Vector2 force = new Vector2 (dir.x, dir.y);
 
 				// Knockback along the arm direction, four units of impulse.
-				hit.rigidbody.AddForce (force * 4, ForceMode2D.Impulse);
+				hit.rigidbody.AddForce (dir * 4, ForceMode2D.Impulse);
 
 				HitEffect (hit);
 
@@ -184,7 +183,7 @@ public class AttackArm : MonoBehaviour
 	{
 		// The mark is parented to the hit object so it follows it, and it is removed after ten
 		// seconds.
-		Transform bulletHole = Instantiate (BulletHolesPrefab, (Vector3)hit.point, armPoint.rotation) as Transform;
+		Transform bulletHole = Instantiate (BulletHolesPrefab, hit.point, armPoint.rotation) as Transform;
 		bulletHole.parent = hit.transform;
 		Destroy (bulletHole.gameObject, 10f);
 	}

@@ -234,7 +234,7 @@ public class EnemyAI : MonoBehaviour {
 		// The ground overlap is sampled at most once per second, and only while the next waypoint
 		// is above.
 		if (Time.time > nextTimeToCheckJump) {
-            jump = Physics2D.OverlapCircle(groundPoint.position, jumpPointRadius, jumpOnlyOverLayer)? true : false;
+            jump = Physics2D.OverlapCircle(groundPoint.position, jumpPointRadius, jumpOnlyOverLayer);
 			nextTimeToCheckJump = Time.time + 1f;
 		}
 	}

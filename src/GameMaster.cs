@@ -600,12 +600,11 @@ public class GameMaster : MonoBehaviour
 
     public IEnumerator ShowMessage(string mess)
     {
-        Transform transform = instance.guiHudMessage;
         Transform tmessage;
         // Each message is its own prefab under the Messages container and removes itself after 7
         // seconds, so several messages can be on screen together.
         tmessage = Instantiate(hudMessagePrefab);
-        tmessage.SetParent(transform, false);
+        tmessage.SetParent(instance.guiHudMessage, false);
         tmessage.FindChild("Text").GetComponent<Text>().text = mess;
         Destroy(tmessage.gameObject, 7);
         yield return null;

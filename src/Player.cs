@@ -81,13 +81,13 @@ public class Player : MonoBehaviour
 	{ 
 		// NameToLayer returns a layer index, so the mask bit is 1 shifted by that index. For
 		// example, layer 9 gives bit 512.
-		Camera.main.cullingMask |= 1 << (int)layer;
+		Camera.main.cullingMask |= 1 << layer;
 
 	}
 
 	void HideLayer (LayerMask layer)
 	{ 
-		Camera.main.cullingMask &= ~(1 << (int)layer);
+		Camera.main.cullingMask &= ~(1 << layer);
 	}
 
 
@@ -111,7 +111,7 @@ public class Player : MonoBehaviour
 
 	void OnTriggerEnter2D (Collider2D item)
 	{
-		if (item.gameObject.layer == (int)buildingLayer) {			
+		if (item.gameObject.layer == buildingLayer) {			
 			BuildingCover (item.transform);
 			HideLayer (windowsLayer);
 
@@ -121,7 +121,7 @@ public class Player : MonoBehaviour
 	void OnTriggerExit2D (Collider2D item)
 	{
 		
-		if (item.gameObject.layer == (int)buildingLayer) {
+		if (item.gameObject.layer == buildingLayer) {
 			BuildingCover (item.transform, true);
 			ShowLayer (windowsLayer);
 		}
@@ -156,7 +156,7 @@ public class Player : MonoBehaviour
 	{
 		// Changing the layer stops further collisions while the clock shrinks and fades for 0.5 s
 		// before it is destroyed.
-		itemTransform.gameObject.layer = (int)noCollisionLayer;
+		itemTransform.gameObject.layer = noCollisionLayer;
 
 		StartCoroutine (Animations.instance.LerpScale (Vector3.zero, .2f, itemTransform));
 		StartCoroutine (Animations.instance.FadeSpriteToBlack (1f, .5f, itemTransform));
@@ -224,7 +224,7 @@ public class Player : MonoBehaviour
 		weapon.GetComponent<Rigidbody2D> ().isKinematic = false;
 		// The dropped weapon gets a 1.5 impulse in the direction the arm faces.
 		Vector3 force = arm.GetComponent<ArmRotation> ().armRight ? Vector3.right : Vector3.left;
-		weapon.GetComponent<Rigidbody2D> ().AddForce ((Vector2)force * 1.5f, ForceMode2D.Impulse);
+		weapon.GetComponent<Rigidbody2D> ().AddForce (force * 1.5f, ForceMode2D.Impulse);
 		weapon.parent = null;
 		weapon.localScale = new Vector3 (1, 1, 1);
 	}

@@ -44,7 +44,7 @@ public class Pocket : MonoBehaviour
 			item.localRotation = Quaternion.identity;
 			item.localPosition = new Vector2 (0.1f, .1f);
 			item.GetComponent<Collider2D> ().isTrigger = true;
-			item.gameObject.layer = (int)pocketLayer;
+			item.gameObject.layer = pocketLayer;
 			
 			item.GetComponent<Collider2D> ().isTrigger = false;
 			rb = item.GetComponent<Rigidbody2D> ();
@@ -77,11 +77,11 @@ public class Pocket : MonoBehaviour
 		Rigidbody2D rb = item.GetComponent<Rigidbody2D> ();
 		rb.mass = 1;
 		rb.gravityScale = 1;
-		item.gameObject.layer = (int)defaultLayer;
+		item.gameObject.layer = defaultLayer;
 		// With a cooldown, the item ignores collisions for that many seconds and then returns to
 		// Default.
 		if (cooldown > 0) {
-			item.gameObject.layer = (int)noCollisionLayer;
+			item.gameObject.layer = noCollisionLayer;
 			StartCoroutine (Cooldown (item, cooldown));
 		}
 		Destroy (item.GetComponent<HingeJoint2D> ());
@@ -113,7 +113,7 @@ public class Pocket : MonoBehaviour
 	IEnumerator Cooldown (Transform item, float cooldown = 0)
 	{
 		yield return new WaitForSeconds (cooldown);
-		item.gameObject.layer = (int)defaultLayer;
+		item.gameObject.layer = defaultLayer;
 	}
 
 }

@@ -88,11 +88,10 @@ public class Spatula : MonoBehaviour
 		if (hit.rigidbody != null) {
 			
 			Debug.DrawLine (mountPoint.position, hit.point, Color.red);
-			var mp = (Vector2)(attackPoint.position - mountPoint.position).normalized;
-			Vector2 mouse = new Vector2 (mp.x, mp.y);
+			Vector2 direction = (attackPoint.position - mountPoint.position).normalized;
 
 			// Pushes the hit body with impulse 6 along the weapon's direction.
-			hit.rigidbody.AddForce (mouse * 6, ForceMode2D.Impulse);
+			hit.rigidbody.AddForce (direction * 6, ForceMode2D.Impulse);
 			HitEffect (hit);
 			Enemy enemy = hit.transform.GetComponent<Enemy> ();
 			if (enemy) {

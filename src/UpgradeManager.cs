@@ -25,7 +25,7 @@ public class UpgradeManager : MonoBehaviour
 		guiUpgradesParent = GameObject.Find ("GuiCanvas/Howto/UpgradesHowto");
 		// The upgrades list starts hidden until ShowUpgradesList runs.
 		guiUpgradesParent.SetActive (false);
-		generalGroupUpgrades = guiUpgradesParent.transform.FindChild ("Mask/General").transform;
+		generalGroupUpgrades = guiUpgradesParent.transform.FindChild ("Mask/General");
 		specialMessageCanvas = GameObject.Find ("SpecialMessageCanvas").transform;
 	}
 
